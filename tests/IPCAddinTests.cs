@@ -52,5 +52,27 @@ namespace Melviren.IPC.Addin.Tests
                 Assert.Throws<ApplicationException>(() => addin.Cancel());
             }
         }
+
+        [Fact]
+        public void RunExternalApplicationEchoesMessagesAndShutdownGivesItsExitCode()
+        {
+            IPCAddin addin = new IPCAddin();
+            addin.RunExternalApplication("ExternalApp", new[] { "--port", "50133" }, "50133", 10000);
+            addin.SendMessage("A", "first");
+            Assert.Equal(("A", "first"), Receive(addin));
+            addin.SendMessage("B", "second");
+            Assert.Equal(("B", "second"), Receive(addin));
+            addin.Cancel();
+            Assert.Equal(2, addin.Shutdown());
+        }
+
+        [Fact]
+        public void SetExternalApplicationPassesThePort()
+        {
+            IPCAddin addin = new IPCAddin();
+            addin.SetExternalApplication("ExternalApp", "50134", 10000);
+            addin.SaveRequired();
+            Assert.Equal(0, addin.Shutdown());
+        }
     }
 }
