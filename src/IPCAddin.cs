@@ -49,11 +49,11 @@ namespace Melviren.IPC.Addin
         {
             _process = iExtProcess;
             ListenerImpl listen = new ListenerImpl();
-            (listen as IIpcListenerInterop).SetIpcPort(iPort);
+            listen.SetIpcPort(iPort);
             // A negative timeout is clamped to 0 before the unsigned cast; without the check, -1
             // would wrap to 4294967295.
             uint timeOut = (uint)((iTimeOut >= 0) ? iTimeOut : 0);
-            (listen as IIpcListenerInterop).WaitForConnection(timeOut, out _connection);
+            listen.WaitForConnection(timeOut, out _connection);
         }
 
         public void SetExternalListener(IIpcListenerInterop iListen, int iTimeOut)
