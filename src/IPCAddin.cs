@@ -59,8 +59,8 @@ namespace Melviren.IPC.Addin
         public void SetExternalListener(IIpcListenerInterop iListen, int iTimeOut)
         {
             // The port is read from the listener but not used further here.
-            string iPort;
-            iListen.GetIpcPort(out iPort);
+            string port;
+            iListen.GetIpcPort(out port);
             uint timeOut = (uint)((iTimeOut >= 0) ? iTimeOut : 0);
             iListen.WaitForConnection(timeOut, out _connection);
         }
